@@ -123,13 +123,10 @@ namespace Spire.Doc
             using (Font font = new Font("Arial", 10))
             {
                 float y = e.MarginBounds.Top;
-                if (pageIndex < pages.Count)
+                foreach (string line in pages[pageIndex])
                 {
-                    foreach (string line in pages[pageIndex])
-                    {
-                        e.Graphics.DrawString(line, font, Brushes.Black, e.MarginBounds.Left, y);
-                        y += font.GetHeight(e.Graphics);
-                    }
+                    e.Graphics.DrawString(line, font, Brushes.Black, e.MarginBounds.Left, y);
+                    y += font.GetHeight(e.Graphics);
                 }
             }
             pageIndex++;
