@@ -12,6 +12,9 @@ using UglyToad.PdfPig.Fonts.Standard14Fonts;
 using UglyToad.PdfPig.Writer;
 using Xunit;
 
+// PrintTests reads the process-wide stderr and working directory, so no other test runs beside them.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BatchEditDoc.Tests
 {
     /// <summary>
