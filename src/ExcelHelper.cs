@@ -19,8 +19,7 @@ namespace BatchEditDoc
         /// <param name="bookmarks">需要修改的内容</param>
         public static void GenerateExcel(string templateFile, string targetFilePath, Dictionary<string, string> bookmarks)
         {
-            // Any failure, including a missing template or locked target, is swallowed, leaving no
-            // output and no error for the caller.
+            // Any failure, including a missing template or locked target, is rethrown to the caller.
             try
             {
                 using (FileStream stream = new FileStream(templateFile, FileMode.Open, FileAccess.Read))
@@ -76,16 +75,18 @@ namespace BatchEditDoc
                         }
                     }
                     // FileMode.Create overwrites an existing target file without warning.
-                    FileStream outfile = new FileStream(targetFilePath, FileMode.Create);
-                    workbook.Write(outfile);
-                    workbook.Close();
-                    stream.Close();
-                    outfile.Close();
+                    using (FileStream outfile = new FileStream(targetFilePath, FileMode.Create))
+                    {
+                        workbook.Write(outfile);
+                        workbook.Close();
+                        stream.Close();
+                        outfile.Close();
+                    }
                 }
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
         /// <summary>

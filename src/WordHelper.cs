@@ -17,8 +17,7 @@ namespace BatchEditDoc
         /// <param name="bookmarks">需要修改的内容</param>
         public static void GenerateWord(string templateFile, string fileNameWord,string fileNamePdf, Dictionary<string, string> bookmarks)
         {
-            // Any error is swallowed, so a failed generation leaves no file and reports nothing;
-            // fileNamePdf is not used.
+            // Any error is rethrown to the caller; fileNamePdf is not used.
             try
             {
                 using (FileStream stream = new FileStream(templateFile, FileMode.Open, FileAccess.Read))
@@ -75,15 +74,17 @@ namespace BatchEditDoc
                         }
                     }
                     //保存文档
-                    FileStream outfile = new FileStream(fileNameWord, FileMode.Create);
-                    doc.Write(outfile);
-                    stream.Close();
-                    outfile.Close();
+                    using (FileStream outfile = new FileStream(fileNameWord, FileMode.Create))
+                    {
+                        doc.Write(outfile);
+                        stream.Close();
+                        outfile.Close();
+                    }
                 }
             }
             catch(Exception ex)
             {
-
+                throw;
             }
         }
     }

@@ -52,6 +52,7 @@ namespace BatchEditDoc.Tests
                 Assert.Equal("Dear Ann,", doc.Paragraphs[0].ParagraphText);
                 Assert.Equal("Sum: 1+1=2", doc.Tables[0].GetRow(0).GetCell(0).GetText());
             }
+            Assert.Throws<FileNotFoundException>(() => Program.Main(new[] { "GenerateWord", Path.Combine(folder, "missing.docx"), target }));
         }
 
         [Fact]
@@ -69,6 +70,7 @@ namespace BatchEditDoc.Tests
                 Assert.Equal(42, workbook.GetSheetAt(0).GetRow(0).GetCell(1).NumericCellValue);
                 Assert.Equal("Ann!", workbook.GetSheetAt(1).GetRow(0).GetCell(0).StringCellValue);
             }
+            Assert.Throws<FileNotFoundException>(() => ExcelHelper.GenerateExcel(Path.Combine(folder, "missing.xlsx"), target, new Dictionary<string, string>()));
         }
 
         [Fact]
