@@ -66,7 +66,7 @@ namespace BatchEditDoc
                 {
                     if (printDocument.PrinterSettings.CanDuplex == true)
                     {
-                        printDocument.PrinterSettings.Duplex = Duplex.Default;//双面打印设置
+                        printDocument.PrinterSettings.Duplex = Duplex.Vertical;//双面打印设置
                     }
 
                 }
@@ -143,7 +143,7 @@ namespace BatchEditDoc
                 {
                     if (pdfDocument.PrintSettings.CanDuplex == true)
                     {
-                        pdfDocument.PrintSettings.Duplex = Duplex.Default;//双面打印设置
+                        pdfDocument.PrintSettings.Duplex = Duplex.Vertical;//双面打印设置
                     }
                 }
 
@@ -154,9 +154,12 @@ namespace BatchEditDoc
                 if (pageType != null)
                 {
                     PaperSize paperSize = null;
-                    // A new PrintDocument reports the default printer's paper sizes, not those of
-                    // printername, so the match is made against the default printer's list.
+                    // The match is made against printername's paper sizes, or the default printer's.
                     PrintDocument tempDocument = new PrintDocument();
+                    if (printername != null)
+                    {
+                        tempDocument.PrinterSettings.PrinterName = printername;
+                    }
                     foreach (PaperSize paperSizetmp in tempDocument.PrinterSettings.PaperSizes)
                     {
                         if (paperSizetmp.PaperName.Equals(pageType))//此打印机支持的纸张
@@ -246,6 +249,7 @@ namespace BatchEditDoc
                 //Draw
                 Font font = new Font("Arial", 20);
                 e.Graphics.DrawString(title, font, Brushes.Black, 200, 200);
+                font.Dispose();
 
                 e.HasMorePages = false;//如果设置为false，该页面只输出一次
                 image.Dispose();
