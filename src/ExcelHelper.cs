@@ -39,17 +39,17 @@ namespace BatchEditDoc
                     }
                     for (int j = 0; j < workbook.NumberOfSheets; j++)
                     {
-                        ISheet sheetAt = workbook.GetSheetAt(j);
-                        for (int i = 0; i <= sheetAt.LastRowNum; i++)
+                        ISheet sheet = workbook.GetSheetAt(j);
+                        for (int i = 0; i <= sheet.LastRowNum; i++)
                         {
-                            IRow xssfRow = sheetAt.GetRow(i);
-                            if (xssfRow != null)
+                            IRow sheetRow = sheet.GetRow(i);
+                            if (sheetRow != null)
                             {
                                 // LastCellNum is one past the last cell index, so < covers every
                                 // cell; missing rows and cells are skipped.
-                                for (int cellnum = 0; cellnum < xssfRow.LastCellNum; cellnum++)
+                                for (int cellnum = 0; cellnum < sheetRow.LastCellNum; cellnum++)
                                 {
-                                    ICell cell = xssfRow.GetCell(cellnum);
+                                    ICell cell = sheetRow.GetCell(cellnum);
                                     if (cell != null)
                                     {
                                         foreach (string key in bookmarks.Keys)
@@ -110,30 +110,30 @@ namespace BatchEditDoc
                 {
                     workbook = new XSSFWorkbook(stream);
                 }
-                ISheet sheetAt = workbook.GetSheetAt(0);
+                ISheet sheet = workbook.GetSheetAt(0);
                 // The column count comes from row 0 only; cells beyond it in later rows are
                 // dropped, and an empty first row throws.
-                int num = sheetAt.GetRow(0).LastCellNum;
+                int columnCount = sheet.GetRow(0).LastCellNum;
                 Dictionary<string, int> columnNameCounts = new Dictionary<string, int>();
 
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < columnCount; j++)
                 {
                     // Columns get positional names Columns0, Columns1 and so on; the first sheet
                     // row stays a data row rather than a header.
                     table.Columns.Add(new DataColumn("Columns" + j.ToString()));
                 }
-                for (int i = 0; i <= sheetAt.LastRowNum; i++)
+                for (int i = 0; i <= sheet.LastRowNum; i++)
                 {
-                    IRow xssfRow = sheetAt.GetRow(i);
+                    IRow sheetRow = sheet.GetRow(i);
                     // A missing sheet row still adds an all-empty table row, so table row indexes
                     // match sheet row indexes.
                     DataRow row = table.NewRow();
-                    if (xssfRow != null)
+                    if (sheetRow != null)
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < columnCount; j++)
                         {
-                            if (xssfRow.GetCell(j) != null)
-                                row[j] = xssfRow.GetCell(j).ToString();
+                            if (sheetRow.GetCell(j) != null)
+                                row[j] = sheetRow.GetCell(j).ToString();
                         }
                     }
                     table.Rows.Add(row);
