@@ -91,7 +91,6 @@ namespace BatchEditDoc
                             break;
                         }
                     }
-                    // Set
                     printDocument.PrinterSettings.DefaultPageSettings.PaperSize = paperSize;
                 }
                 if (isBlack)
@@ -168,7 +167,6 @@ namespace BatchEditDoc
                             break;
                         }
                     }
-                    // Set
                     pdfDocument.PrintSettings.PaperSize = paperSize; //设置的是Pdf配置里的纸张大小
                     // Scaling each page to fit the paper keeps content inside the chosen paper
                     // size.
@@ -202,10 +200,9 @@ namespace BatchEditDoc
                     // The image is loaded inside the page handler, so a missing or unreadable file
                     // fails while printing is in progress.
                     Image image = Image.FromFile(filepath);
-                    var m = e.PageBounds;//只可读类型
                     // The image is stretched to the full page bounds, so its aspect ratio is not
                     // kept.
-                    e.Graphics.DrawImage(image, m);
+                    e.Graphics.DrawImage(image, e.PageBounds);//只可读类型
                     e.HasMorePages = false;//如果设置为false，该页面只输出一次
                     image.Dispose();
                 };
@@ -243,10 +240,8 @@ namespace BatchEditDoc
             {
                 // This is a relative path, so it resolves against the current working directory.
                 Image image = Image.FromFile("interval.jpg");
-                var m = e.PageBounds;
-                e.Graphics.DrawImage(image, m);
+                e.Graphics.DrawImage(image, e.PageBounds);
 
-                //Draw
                 Font font = new Font("Arial", 20);
                 e.Graphics.DrawString(title, font, Brushes.Black, 200, 200);
                 font.Dispose();
